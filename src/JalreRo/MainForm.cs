@@ -538,7 +538,7 @@ namespace JalreRo
 
         private string DefaultData
         {
-            get { return Constants.RendalorVNAPath; }
+            get { return Constants.AnritsuVNAPath; }
         }
 
         private string DataPath

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DriverWrapper_Krakatoa = DriverWrapper.DriverWrapper_Krakatoa;
+using DriverConstants = DriverWrapper.DriverConstants;
 
 
 namespace JalreRo

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DriverWrapper_Vesuvius = DriverWrapper.DriverWrapper_Vesuvius;
 
 
 namespace JalreRo

@@ -90,5 +90,23 @@ namespace JalreRo
             NIOS,
             FPGA
         }
+
+        public enum Mode
+        {
+            MODE_STA_8 = 1
+        }
+
+        public enum SystemStatus
+        {
+            CMD_STATUS = 0x1E2
+        }
+
+        public enum PrepareDevice
+        {
+            REQ_PREPARE_FIRMWARE_UPDATE = 1,
+            REQ_PREPARE_FPGA_UPDATE = 2,
+            REQ_PREPARE_UPDATE_SEND_DATA = 3,
+            REQ_PREPARE_UPDATE_STOP_SEND_DATA = 4
+        }
     }
 }
