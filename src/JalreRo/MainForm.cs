@@ -421,6 +421,7 @@ namespace JalreRo
 
                             EnableForm = true;
                         }
+                        return;
                     }
                 }
                 else
