@@ -113,6 +113,71 @@ namespace JalreRo.Tests
             VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
         }
 
+        // Opens the only board and updates it through MainForm as HandleRecall does; returns what the board wrote.
+        private string Update(MTEnum.FirmwareType type, int optionsLength, MTEnum.UpdateFirmwareStatus expected)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Random random = new Random(7);
+            byte[] nios = new byte[1300], fpga = new byte[2100], options = new byte[optionsLength];
+            random.NextBytes(nios);
+            random.NextBytes(fpga);
+            random.NextBytes(options);
+            File.WriteAllBytes(Path.Combine(folder, "x.fpga"), nios);
+            File.WriteAllBytes(Path.Combine(folder, "x.fpga1"), fpga);
+            File.WriteAllBytes(Path.Combine(folder, "x.fpga2"), options);
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                form = new MainForm();
+                if (type == MTEnum.FirmwareType.NIOS)
+                {
+                    form.UpdateFirmware(Path.Combine(folder, "x.fpga"), type);
+                }
+                else
+                {
+                    form.UpdateFirmware(Path.Combine(folder, "x.fpga"), Path.Combine(folder, "x.fpga1"), Path.Combine(folder, "x.fpga2"), type);
+                }
+                Assert.AreEqual(expected, form.GetLastUpdateFirmwareStatus());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Directory.Delete(folder, true);
+            }
+            return output.ToString();
+        }
+
+        [TestCase(1, 0, "NI-VNA 5630 board 0")]
+        [TestCase(0, 1, "NI-VNA 5632 board 0")]
+        public void FirmwareUpdateReachesTheBoard(int vesuvius, int krakatoa, string board)
+        {
+            SetBoards(vesuvius, krakatoa);
+            string output = Update(MTEnum.FirmwareType.NIOS, 128, MTEnum.UpdateFirmwareStatus.Completed);
+            StringAssert.IsMatch(board + ": received firmware, 1300 bytes, adler32 [0-9A-F]{8}, checksum matches", output);
+        }
+
+        [TestCase(1, 0, "NI-VNA 5630 board 0")]
+        [TestCase(0, 1, "NI-VNA 5632 board 0")]
+        public void FpgaUpdateReachesTheBoard(int vesuvius, int krakatoa, string board)
+        {
+            SetBoards(vesuvius, krakatoa);
+            string output = Update(MTEnum.FirmwareType.FPGA, 128, MTEnum.UpdateFirmwareStatus.Completed);
+            StringAssert.IsMatch(board + ": received firmware, 1300 bytes, adler32 [0-9A-F]{8}, checksum matches", output);
+            StringAssert.IsMatch(board + ": received FPGA, 2100 bytes, adler32 [0-9A-F]{8}, checksum matches", output);
+            StringAssert.Contains(board + ": received FPGA options, 128 bytes", output);
+        }
+
+        [TestCase(1, 0)]
+        [TestCase(0, 1)]
+        public void FpgaUpdateWithOptionsNot128BytesFails(int vesuvius, int krakatoa)
+        {
+            SetBoards(vesuvius, krakatoa);
+            StringAssert.DoesNotContain("FPGA options", Update(MTEnum.FirmwareType.FPGA, 100, MTEnum.UpdateFirmwareStatus.Fail));
+        }
+
         [Test]
         public void NonMarqueProgressDisplayedFromAnotherThreadCloses()
         {

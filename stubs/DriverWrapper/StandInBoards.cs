@@ -1,6 +1,7 @@
 // Stand-in for the NI-VNA boards behind NI-VNA's DriverWrapper driver DLL, not the real hardware.
 // How many boards of a kind exist comes from an environment variable; each has its own slot,
-// serial number, unique id and revisions, keeps its registers and takes the bytes sent to it.
+// serial number, unique id and revisions, keeps its registers and takes the bytes sent to it,
+// telling on standard output what an update brought it.
 using System;
 using System.Collections.Generic;
 using DriverWrapper.DriverConstants;
@@ -14,6 +15,29 @@ namespace DriverWrapper
         public bool Registered;
         public byte[] Registers = new byte[0x200];
         public List<byte> Received = new List<byte>();
+        // an update under way: what is coming ("firmware", "FPGA"), what the board waits for next, and what the host announced
+        public string Update, Expecting;
+        public int ExpectedLength;
+        public uint ExpectedChecksum;
+
+        // Tells, once a transfer is complete, what arrived and whether its length and adler32 checksum match.
+        public void Report(string what, int expectedLength, uint expectedChecksum)
+        {
+            uint s1 = 1, s2 = 0;
+            foreach (byte b in Received)
+            {
+                s1 = (s1 + b) % 65521;
+                s2 = (s2 + s1) % 65521;
+            }
+            uint checksum = s2 << 16 | s1;
+            bool match = Received.Count == expectedLength && checksum == expectedChecksum;
+            Console.WriteLine("{0}: received {1}, {2} bytes, adler32 {3:X8}, checksum {4}", Name, what, Received.Count, checksum, match ? "matches" : "does not match");
+        }
+
+        public void ReportOptions()
+        {
+            Console.WriteLine("{0}: received FPGA options, {1} bytes", Name, Received.Count);
+        }
     }
 
     internal class StandInBoards
