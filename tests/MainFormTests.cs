@@ -78,6 +78,18 @@ namespace JalreRo.Tests
         }
 
         [Test]
+        public void StartOnAGivenBoardOpensIt()
+        {
+            SetBoards(2, 0);
+            form = new MainForm(1);
+            form.Show();
+            Assert.AreEqual("3", Label("slotNumVal"));
+            Assert.AreEqual("1.4.2f121", Label("fmRevVal"));
+            Assert.AreEqual(WD_Vesuvius_RetType.SUCCESS, VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(0));
+            VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
+        }
+
+        [Test]
         public void ExitFreesTheBoard()
         {
             SetBoards(1, 0);

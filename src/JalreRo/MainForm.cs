@@ -144,15 +144,7 @@ namespace JalreRo
                         
                         if (devInfo.DeviceId == VESUVIUS_DEVICEID)
                         {
-                            //registerdevice
-                            DriverWrapper_Vesuvius.WD_Vesuvius_RetType retVal = DriverWrapper_Vesuvius.VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(devInfo.Index);
-                            if (retVal != DriverWrapper_Vesuvius.WD_Vesuvius_RetType.ERROR_NONE)
-                            {
-                                MessageBox.Show(this, "Cannot register NI-VNA 5630 device.  Possibly in use. Closing application.");
-                                throw new Exception("Cannot register NI-VNA 5630 device.  Possibly in use. Closing application.");
-                            }
-                                                    
-                            Datafilter = new DataFilter_Vesuvius(id);
+                            RegisterVesuviusDevice(id);
                         }
                         else if (devInfo.DeviceId == KRAKATOA_DEVICEID)
                         {
@@ -236,7 +228,28 @@ namespace JalreRo
         private uint HandleVesuviusCreation(ref int numPCIDevices, uint devId)
         {
             uint id = 0;
+            DriverWrapper_Vesuvius.VesuviusDriverWrapper.WD_Vesuvius_EnumerateDevices(out numPCIDevices);
+            devInfo = DeviceEnumeration.ReadDevice(devId, true);
+            id = devInfo.Index;
+            key = devInfo.UniqueId.ToString();
+            serialNum = devInfo.SerialNumber;
+            slotNum = devInfo.GeographicalAddress;
+            m_DeviceId = devInfo.DeviceId;
+            RegisterVesuviusDevice(id);
           return id;
+        }
+
+        private void RegisterVesuviusDevice(uint id)
+        {
+            //registerdevice
+            DriverWrapper_Vesuvius.WD_Vesuvius_RetType retVal = DriverWrapper_Vesuvius.VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(devInfo.Index);
+            if (retVal != DriverWrapper_Vesuvius.WD_Vesuvius_RetType.ERROR_NONE)
+            {
+                MessageBox.Show(this, "Cannot register NI-VNA 5630 device.  Possibly in use. Closing application.");
+                throw new Exception("Cannot register NI-VNA 5630 device.  Possibly in use. Closing application.");
+            }
+
+            Datafilter = new DataFilter_Vesuvius(id);
         }
 
         private void HandleVesuviusCreation()
