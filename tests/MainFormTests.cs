@@ -90,6 +90,23 @@ namespace JalreRo.Tests
         }
 
         [Test]
+        public void DeviceEnumerationOffersOnlyFreeBoards()
+        {
+            SetBoards(2, 0);
+            VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(0);
+            try
+            {
+                DeviceEnumeration devEnum = new DeviceEnumeration(2);
+                Assert.AreEqual(1, devEnum.NumAvailableDevice);
+                Assert.AreEqual(1, devEnum.GetDeviceSelected().Index);
+            }
+            finally
+            {
+                VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
+            }
+        }
+
+        [Test]
         public void ExitFreesTheBoard()
         {
             SetBoards(1, 0);
