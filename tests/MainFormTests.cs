@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using DriverWrapper.DriverWrapper_Vesuvius;
+using DriverWrapper.DriverWrapper_Krakatoa;
 
 namespace JalreRo.Tests
 {
@@ -142,8 +143,9 @@ namespace JalreRo.Tests
             VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
         }
 
-        // Opens the only board and updates it through MainForm as HandleRecall does; returns what the board wrote.
-        private string Update(MTEnum.FirmwareType type, int optionsLength, MTEnum.UpdateFirmwareStatus expected)
+        // Opens the only board and updates it through MainForm as HandleRecall does, after taking the board away
+        // from under it when boardGone; returns what the board wrote.
+        private string Update(MTEnum.FirmwareType type, int optionsLength, MTEnum.UpdateFirmwareStatus expected, bool boardGone = false)
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
@@ -161,6 +163,11 @@ namespace JalreRo.Tests
             try
             {
                 form = new MainForm();
+                if (boardGone)
+                {
+                    VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
+                    KrakatoaDriverWrapper.WD_Driver_UnRegisterDevice(0);
+                }
                 if (type == MTEnum.FirmwareType.NIOS)
                 {
                     form.UpdateFirmware(Path.Combine(folder, "x.fpga"), type);
@@ -205,6 +212,15 @@ namespace JalreRo.Tests
         {
             SetBoards(vesuvius, krakatoa);
             StringAssert.DoesNotContain("FPGA options", Update(MTEnum.FirmwareType.FPGA, 100, MTEnum.UpdateFirmwareStatus.Fail));
+        }
+
+        [TestCase(1, 0)]
+        [TestCase(0, 1)]
+        [Timeout(10000)]
+        public void FirmwareUpdateOfABoardThatIsGoneFails(int vesuvius, int krakatoa)
+        {
+            SetBoards(vesuvius, krakatoa);
+            StringAssert.DoesNotContain("received", Update(MTEnum.FirmwareType.NIOS, 128, MTEnum.UpdateFirmwareStatus.Fail, true));
         }
 
         [Test]

@@ -234,16 +234,15 @@ namespace JalreRo
 
 
             outNumOfByteswritten = 4;
-            WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_SCRATCH_8_INT_CONFIG, ref sendData, ref outNumOfByteswritten);
-            WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_FPGA, ref stringArr, ref i);
+            status = WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_SCRATCH_8_INT_CONFIG, ref sendData, ref outNumOfByteswritten)
+                && WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_FPGA, ref stringArr, ref i);
             i = (int)optionFile.Length;
-            WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_FPGA_OPTIONS, ref optionArr, ref i);
+            status = status && WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_FPGA_OPTIONS, ref optionArr, ref i);
 
 
             file.Close();
             optionFile.Close();
-            firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Completed;
-            status = true;
+            firmwareUpdateStatus = status ? MTEnum.UpdateFirmwareStatus.Completed : MTEnum.UpdateFirmwareStatus.Fail;
             return status;
         }
 
@@ -321,17 +320,20 @@ namespace JalreRo
             sendData[3] = (byte)((retValue >> 24) & 0xFF);
             
             outNumOfByteswritten = 4;
-            WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_SCRATCH_8_INT_CONFIG, ref sendData, ref outNumOfByteswritten);
-            WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_NIOS_FIRMWARE, ref b, ref i);
+            status = WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_SCRATCH_8_INT_CONFIG, ref sendData, ref outNumOfByteswritten)
+                && WriteMsgData(MTEnum.CommandType.CONFIG, MTEnum.MessageType.ISR_UPDATE_NIOS_FIRMWARE, ref b, ref i);
             file.Close();
-            if(updateStatus)
+            if (!status)
+            {
+                firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
+            }
+            else if(updateStatus)
             {
                 firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Completed;
             }
 
             
 
-            status = true;
             return status;
         }
 
@@ -350,6 +352,7 @@ namespace JalreRo
                     else
                     {
                         status = false;
+                        break;
                     }
                 }
             }
@@ -371,6 +374,7 @@ namespace JalreRo
                     else
                     {
                         status = false;
+                        break;
                     }
                 }
             }

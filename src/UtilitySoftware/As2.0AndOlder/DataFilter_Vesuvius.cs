@@ -87,6 +87,7 @@ namespace JalreRo
                     else
                     {
                         status = false;
+                        break;
                     }
                 }
             }
@@ -108,10 +109,22 @@ namespace JalreRo
                     else
                     {
                         status = false;
+                        break;
                     }
                 }
             }
             return status;
+        }
+
+        // Waits for the board to set the flag register; false when the register can't be read.
+        bool WaitUntilSet(int i_register)
+        {
+            byte[] Data = new byte[1];
+            while (USBRead((ushort)i_register, ref Data, 1))
+            {
+                if (Data[0] != 0) return true;
+            }
+            return false;
         }
 
         public bool BulkTransferInProgress()
@@ -293,8 +306,13 @@ namespace JalreRo
             PrepareForFPGAUpgrade();
             i = (int)file.Length;
             index = 0;
-            while (WaitFlag() != true) ;
-            while (Busy() != true) ;
+            if (!WaitUntilSet(0x1E1) || !WaitUntilSet(0x1FF))
+            {
+                file.Close();
+                optionFile.Close();
+                firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
+                return false;
+            }
 
             retValue = adler32(ref stringArr, i);
             sendControlData[0] = (byte)(i & 0xFF);
@@ -306,46 +324,45 @@ namespace JalreRo
             sendControlData[6] = (byte)((retValue >> 16) & 0xFF);
             sendControlData[7] = (byte)((retValue >> 24) & 0xFF);
             outNumOfByteswritten = 8;
-            WriteSettingData(ref sendControlData, ref outNumOfByteswritten);
+            bool sent = WriteSettingData(ref sendControlData, ref outNumOfByteswritten);
 
-            while (i > 0)
+            while (sent && i > 0)
             {
                 while (WaitFlag() == true) ;
                 while (Busy() == true) ;
-                PrepareFirmwareSendData();
+                sent = PrepareFirmwareSendData();
                 if (i < 512)
                 {
-                    WriteFirmwareData(ref stringArr, index, ref i);
+                    sent = WriteFirmwareData(ref stringArr, index, ref i) && sent;
                     index += i;
                     i = 0;
                 }
                 else
                 {
-                    WriteFirmwareData(ref stringArr, index, ref MaxNumberOfbytes);
+                    sent = WriteFirmwareData(ref stringArr, index, ref MaxNumberOfbytes) && sent;
                     i -= 512;
                     index += 512;
                 }
                 while (BulkTransferInProgress()) ;
             }
-            if (index != file.Length)
+            if (!sent || index != file.Length)
             {
                 file.Close();
                 optionFile.Close();
                 firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
                 return false;
             }
-            PrepareFirmwareStopData();
+            status = PrepareFirmwareStopData();
             file.Close();
             optionFile.Close();
             i = 128;
 
-            WriteFirmwareData(ref optionArr, 0, ref i);
+            status = WriteFirmwareData(ref optionArr, 0, ref i) && status;
 
             while (BulkTransferInProgress()) ;
             while (Busy() == true) ;
             while (WaitFlag() == true) ;
-            firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Completed;
-            status = true;
+            firmwareUpdateStatus = status ? MTEnum.UpdateFirmwareStatus.Completed : MTEnum.UpdateFirmwareStatus.Fail;
             return status;            
         }
 
@@ -391,8 +408,12 @@ namespace JalreRo
             PrepareForFirmwareUpgrade();
             i = (int)file.Length;
             index = 0;
-            while (WaitFlag() != true) ;
-            while (Busy() != true) ;
+            if (!WaitUntilSet(0x1E1) || !WaitUntilSet(0x1FF))
+            {
+                file.Close();
+                firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
+                return false;
+            }
 
             retValue = adler32(ref b, i);
             sendControlData[0] = (byte)(i & 0xFF);
@@ -404,42 +425,45 @@ namespace JalreRo
             sendControlData[6] = (byte)((retValue >> 16) & 0xFF);
             sendControlData[7] = (byte)((retValue >> 24) & 0xFF);
             outNumOfByteswritten = 8;
-            WriteSettingData(ref sendControlData, ref outNumOfByteswritten);
+            bool sent = WriteSettingData(ref sendControlData, ref outNumOfByteswritten);
             
-            while (i > 0)
+            while (sent && i > 0)
             {
                 while (WaitFlag() == true) ;
                 while (Busy() == true) ;
-                PrepareFirmwareSendData();
+                sent = PrepareFirmwareSendData();
                 if (i < 512)
                 {
-                    WriteFirmwareData(ref b, index, ref i);
+                    sent = WriteFirmwareData(ref b, index, ref i) && sent;
                     index += i;
                     i = 0;
                 }
                 else
                 {
-                    WriteFirmwareData(ref b, index, ref MaxNumberOfbytes);
+                    sent = WriteFirmwareData(ref b, index, ref MaxNumberOfbytes) && sent;
                     i -= 512;
                     index += 512;
                 }
                 while (BulkTransferInProgress());
             }  
-            if(index!=file.Length)
+            if(!sent || index!=file.Length)
             {
                 file.Close();
                 firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
                 return false;
             }
-            PrepareFirmwareStopData();           
+            status = PrepareFirmwareStopData();           
             while (WaitFlag() == true) ;
             while (Busy() == true) ;
             file.Close();
-            if(updateStatus)
+            if (!status)
+            {
+                firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
+            }
+            else if(updateStatus)
             {
                 firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Completed;
             }
-            status = true;
             return status;
         }
 
