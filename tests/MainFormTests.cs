@@ -223,6 +223,26 @@ namespace JalreRo.Tests
             StringAssert.DoesNotContain("received", Update(MTEnum.FirmwareType.NIOS, 128, MTEnum.UpdateFirmwareStatus.Fail, true));
         }
 
+        [TestCase(MTEnum.FirmwareType.NIOS)]
+        [TestCase(MTEnum.FirmwareType.FPGA)]
+        [Timeout(10000)]
+        public void UpdateFromAFileThatIsGoneFails(MTEnum.FirmwareType type)
+        {
+            SetBoards(1, 0);
+            // a good update first, whose status must not answer for the next one
+            Update(type, 128, MTEnum.UpdateFirmwareStatus.Completed);
+            string gone = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            if (type == MTEnum.FirmwareType.NIOS)
+            {
+                form.UpdateFirmware(gone, type);
+            }
+            else
+            {
+                form.UpdateFirmware(gone, gone, gone, type);
+            }
+            Assert.AreEqual(MTEnum.UpdateFirmwareStatus.Fail, form.GetLastUpdateFirmwareStatus());
+        }
+
         [Test]
         public void NonMarqueProgressDisplayedFromAnotherThreadCloses()
         {

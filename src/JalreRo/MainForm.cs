@@ -757,6 +757,10 @@ namespace JalreRo
             catch (Exception excpt)
             {
                 WriteErrorToEventLog("Exception caught in UpdateNIOSFirmware.", excpt);
+                if (Datafilter != null)
+                {
+                    Datafilter.FirmwareUpgradeStatus = MTEnum.UpdateFirmwareStatus.Fail;
+                }
             }
         }
 
@@ -791,6 +795,10 @@ namespace JalreRo
             catch (Exception excpt)
             {
                 WriteErrorToEventLog("Exception caught in UpdateNIOSFirmware.", excpt);
+                if (Datafilter != null)
+                {
+                    Datafilter.FirmwareUpgradeStatus = MTEnum.UpdateFirmwareStatus.Fail;
+                }
             }
         }
 
