@@ -118,15 +118,16 @@ namespace JalreRo.Tests
             VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
         }
 
-        [Test]
-        public void SimulatedStartOpensNoBoard()
+        [TestCase("<HamConfig><useSimulatedData> true </useSimulatedData></HamConfig>", true)]
+        [TestCase("<HamConfig></HamConfig>", false)]
+        public void HamConfigDecidesASimulatedStart(string hamConfig, bool simulated)
         {
             // where ReadHamConfig looks under Mono: File.Exists takes the path as it is, XmlTextReader with '/' for '\'
             string commonData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string checkedPath = commonData + "\\National Instruments\\NI-VNA\\Dependencies\\Serialization\\HamConfig.xml";
             string readPath = checkedPath.Replace('\\', '/');
             Directory.CreateDirectory(Path.GetDirectoryName(readPath));
-            File.WriteAllText(readPath, "<HamConfig><useSimulatedData> true </useSimulatedData></HamConfig>");
+            File.WriteAllText(readPath, hamConfig);
             File.Copy(readPath, checkedPath, true);
             try
             {
@@ -138,9 +139,12 @@ namespace JalreRo.Tests
                 File.Delete(checkedPath);
                 Directory.Delete(commonData + "/National Instruments", true);
             }
-            Assert.IsNull(form.Datafilter);
-            Assert.AreEqual(WD_Vesuvius_RetType.SUCCESS, VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(0));
-            VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
+            Assert.AreEqual(simulated, form.Datafilter == null);
+            Assert.AreEqual(simulated, VesuviusDriverWrapper.WD_Vesuvius_RegisterDevice(0) == WD_Vesuvius_RetType.SUCCESS);
+            if (simulated)
+            {
+                VesuviusDriverWrapper.WD_Vesuvius_UnRegisterDevice(0);
+            }
         }
 
         // Opens the only board and updates it through MainForm as HandleRecall does, after taking the board away

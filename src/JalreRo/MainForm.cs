@@ -206,9 +206,11 @@ namespace JalreRo
                 using (XmlTextReader textReader = new XmlTextReader(xmlPath))
                 {
                     textReader.XmlResolver = null;
-                    textReader.ReadToFollowing("useSimulatedData");
-                    // allow trailing and leading spaces
-                    useSimulatedData = textReader.ReadElementContentAsBoolean();
+                    if (textReader.ReadToFollowing("useSimulatedData"))
+                    {
+                        // allow trailing and leading spaces
+                        useSimulatedData = textReader.ReadElementContentAsBoolean();
+                    }
                 }
             }
             return useSimulatedData;
