@@ -248,6 +248,15 @@ namespace JalreRo.Tests
         }
 
         [Test]
+        public void MarqueProgressMadeWithoutArgumentsShowsAndCloses()
+        {
+            MarqueProgress progress = new MarqueProgress();
+            progress.Show();
+            progress.CloseForm();
+            Assert.IsTrue(progress.IsDisposed);
+        }
+
+        [Test]
         public void NonMarqueProgressDisplayedFromAnotherThreadCloses()
         {
             NonMarqueProgress progress = new NonMarqueProgress("Testing", "NI-VNA");

@@ -89,6 +89,8 @@ namespace JalreRo
 		public MarqueProgress()
 		{
 			InitializeComponent();
+			Timer = new System.Timers.Timer(10);
+			Timer.Elapsed += new ElapsedEventHandler(Timer_Elapsed);
 		}
 		#endregion
 
