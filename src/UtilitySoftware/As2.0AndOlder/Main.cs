@@ -40,9 +40,15 @@ namespace JalreRo
                         return;
                     }
                 }
+                ShowThreadExceptionDialog(GetInstrumentString() + "Error", error);
             }
-            catch (Exception)
+            catch (Exception excpt)
             {
+                // MainForm has shown its own message before each plain Exception it throws
+                if (excpt.GetType() != typeof(Exception))
+                {
+                    ShowThreadExceptionDialog(GetInstrumentString() + "Error", excpt);
+                }
             }
             finally
             {
