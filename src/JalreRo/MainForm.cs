@@ -165,7 +165,7 @@ namespace JalreRo
                 else // simulate mode
                 {
                     numPCIDevices = 0;  // just to make sure
-                    Random rand = new Random(2);
+                    Random rand = new Random();
                     uint randNum = (uint)rand.Next(); // random # between 0 and 0x7FFFFFFF
                     key = "NIVNA" + randNum + DateTime.Now.ToShortTimeString();
                     key = key.Replace(":", "_");
@@ -282,7 +282,7 @@ namespace JalreRo
                     bool result = false;
                     result = GetPathName("Updating FPGA", "(FPGA Files)(*.fpga)|*.fpga", ref pathName);
                     // validate XXX.fpga
-                    result = ValidateFilesNeededForFirmwareUpgrade();
+                    result = result && ValidateFilesNeededForFirmwareUpgrade();
 
                     if (result == true)
                     {
@@ -939,7 +939,7 @@ namespace JalreRo
             {
                 if (value == true)
                 {
-                    sendCommit = false;
+                    sendCommit = true;
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace JalreRo
         /// <param name="message"> Error message string. </param>
         /// <param name="paramName"> the name of the parameter that caused the current exception </param>
         public VNAArgumentOutOfRangeException(ExceptionEnum ErrorCode, string message, string paramName)
-            : base(message, paramName)
+            : base(paramName, message)
         {
             errorCode = ErrorCode;
         }

@@ -135,8 +135,8 @@ namespace JalreRo
 			}
 			set
 			{
-				gradColor = value;
 				SetGradientColors(value);
+				gradColor = value;
 				this.Invalidate();
 			}
 		}
@@ -236,7 +236,7 @@ namespace JalreRo
 			int borderWidth = 2; //Set the Border Width
 			float blendShapePosition = 0.8f; //Set the Postion of the Vista Gradient Shape
 			if (base.Value != percentage)
-				base.Value = percentage; // this is required to invoke paint on it
+				base.Value = Math.Min(Math.Max(percentage, base.Minimum), base.Maximum); // this is required to invoke paint on it
 			base.OnPaint(e);
 			Graphics gfx = e.Graphics;
 			//You can set the SmootingMode to something else 
