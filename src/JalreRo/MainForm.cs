@@ -5,9 +5,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Constants = JalreRo.Constants;
-using MTEnum = JalreRo.MTEnum;
-using VNAArgumentException = JalreRo.VNAArgumentException;
 using DriverWrapper_Krakatoa = DriverWrapper.DriverWrapper_Krakatoa;
 using DriverWrapper_Vesuvius = DriverWrapper.DriverWrapper_Vesuvius;
 using DriverConstants = DriverWrapper.DriverConstants;
@@ -20,8 +17,8 @@ namespace JalreRo
     /// </summary>
     public partial class MainForm : System.Windows.Forms.Form
     {
-        private const uint KRAKATOA_DEVICEID = (uint)30191;
-        private const uint VESUVIUS_DEVICEID = (uint)29909;
+        private const uint KRAKATOA_DEVICEID = 30191;
+        private const uint VESUVIUS_DEVICEID = 29909;
         
         private OpenFileDialog recallDialog;
         
@@ -279,8 +276,7 @@ namespace JalreRo
                 if (retVal == DialogResult.OK)
                 {
                     pathName = "";
-                    bool result = false;
-                    result = GetPathName("Updating FPGA", "(FPGA Files)(*.fpga)|*.fpga", ref pathName);
+                    bool result = GetPathName("Updating FPGA", "(FPGA Files)(*.fpga)|*.fpga", ref pathName);
                     // validate XXX.fpga
                     result = result && ValidateFilesNeededForFirmwareUpgrade();
 
@@ -321,8 +317,7 @@ namespace JalreRo
                 if (retVal == DialogResult.OK)
                 {
                     pathName = "";
-                    bool result = false;
-                    result = GetPathName("Updating Firmware", "(Firmware Files)(*.bin)|*.bin", ref pathName);
+                    bool result = GetPathName("Updating Firmware", "(Firmware Files)(*.bin)|*.bin", ref pathName);
                     if (result == true)
                     {
                         // Create a delegate to HandleRecall
@@ -684,7 +679,7 @@ namespace JalreRo
                         }
                         else
                         {
-                            result = true;; // All good...
+                            result = true; // All good...
                         }
 
                     }
@@ -1003,11 +998,11 @@ namespace JalreRo
 
         private void ConvertVesuviusVersion(ref string niosVer, uint verName, bool includePhase)
         {
-            uint vmajor = (verName & (uint)0xFF000000) >> 24;
-            uint vminor = (verName & (uint)0x00F00000) >> 20;
-            uint vbuild = (verName & (uint)0x000F0000) >> 16;
-            uint phase = (verName & (uint)0xC000) >> 14;
-            uint build = (verName & (uint)0x3FF);
+            uint vmajor = (verName & 0xFF000000) >> 24;
+            uint vminor = (verName & 0x00F00000) >> 20;
+            uint vbuild = (verName & 0x000F0000) >> 16;
+            uint phase = (verName & 0xC000) >> 14;
+            uint build = (verName & 0x3FF);
             char ph;
             switch (phase)
             {
