@@ -33,8 +33,7 @@ namespace JalreRo
         public bool Busy()
         {
             byte[] Data = new byte[1];
-            int i_register = 0x1FF;
-            if (USBRead((ushort)i_register, ref Data, 1))
+            if (USBRead((ushort)MTEnum.RegRamType.BUSY, ref Data, 1))
             {
                 if (Data[0] != 0) return true; else return false;
             }
@@ -60,8 +59,7 @@ namespace JalreRo
         public bool WaitFlag()
         {
             byte[] Data = new byte[1];
-            int i_register = 0x1E1;
-            if (USBRead((ushort)i_register, ref Data, 1))
+            if (USBRead(0x1E1, ref Data, 1))
             {
                 if (Data[0] != 0) return true; else return false;
             }
@@ -117,10 +115,10 @@ namespace JalreRo
         }
 
         // Waits for the board to set the flag register; false when the register can't be read.
-        bool WaitUntilSet(int i_register)
+        bool WaitUntilSet(ushort register)
         {
             byte[] Data = new byte[1];
-            while (USBRead((ushort)i_register, ref Data, 1))
+            while (USBRead(register, ref Data, 1))
             {
                 if (Data[0] != 0) return true;
             }
@@ -130,8 +128,7 @@ namespace JalreRo
         public bool BulkTransferInProgress()
         {
             byte[] Data = new byte[1];
-            int i_register = 0x64;
-            if (USBRead((ushort)i_register, ref Data, 1))
+            if (USBRead(0x64, ref Data, 1))
             {
                 if (Data[0] != 0) return true; else return false;
             }
@@ -146,8 +143,7 @@ namespace JalreRo
             int NumberOfBytes = 1;
             byte[] barr = new byte[NumberOfBytes];
             barr[0] = val;
-            int i_register = 0x1E0;
-            bool status = USBWrite((byte)DriverWrapper_Vesuvius.WD_Vesuvius_Request_Mode.MODE_KON_8_USERREG_8, (ushort)i_register, ref barr, ref NumberOfBytes);
+            bool status = USBWrite((byte)DriverWrapper_Vesuvius.WD_Vesuvius_Request_Mode.MODE_KON_8_USERREG_8, 0x1E0, ref barr, ref NumberOfBytes);
             return status;
         }
 
@@ -156,8 +152,7 @@ namespace JalreRo
             int NumberOfBytes = 1;
             byte[] barr = new byte[NumberOfBytes];
             barr[0] = val;
-            int i_register = 0x1E1;
-            bool status = USBWrite((byte)DriverWrapper_Vesuvius.WD_Vesuvius_Request_Mode.MODE_KON_8_USERREG_8, (ushort)i_register, ref barr, ref NumberOfBytes);
+            bool status = USBWrite((byte)DriverWrapper_Vesuvius.WD_Vesuvius_Request_Mode.MODE_KON_8_USERREG_8, 0x1E1, ref barr, ref NumberOfBytes);
             return status;
         }
 
@@ -306,7 +301,7 @@ namespace JalreRo
             PrepareForFPGAUpgrade();
             i = (int)file.Length;
             index = 0;
-            if (!WaitUntilSet(0x1E1) || !WaitUntilSet(0x1FF))
+            if (!WaitUntilSet(0x1E1) || !WaitUntilSet((ushort)MTEnum.RegRamType.BUSY))
             {
                 file.Close();
                 optionFile.Close();
@@ -331,7 +326,7 @@ namespace JalreRo
                 while (WaitFlag() == true) ;
                 while (Busy() == true) ;
                 sent = PrepareFirmwareSendData();
-                if (i < 512)
+                if (i < MaxNumberOfbytes)
                 {
                     sent = WriteFirmwareData(ref stringArr, index, ref i) && sent;
                     index += i;
@@ -340,8 +335,8 @@ namespace JalreRo
                 else
                 {
                     sent = WriteFirmwareData(ref stringArr, index, ref MaxNumberOfbytes) && sent;
-                    i -= 512;
-                    index += 512;
+                    i -= MaxNumberOfbytes;
+                    index += MaxNumberOfbytes;
                 }
                 while (BulkTransferInProgress()) ;
             }
@@ -408,7 +403,7 @@ namespace JalreRo
             PrepareForFirmwareUpgrade();
             i = (int)file.Length;
             index = 0;
-            if (!WaitUntilSet(0x1E1) || !WaitUntilSet(0x1FF))
+            if (!WaitUntilSet(0x1E1) || !WaitUntilSet((ushort)MTEnum.RegRamType.BUSY))
             {
                 file.Close();
                 firmwareUpdateStatus = MTEnum.UpdateFirmwareStatus.Fail;
@@ -432,7 +427,7 @@ namespace JalreRo
                 while (WaitFlag() == true) ;
                 while (Busy() == true) ;
                 sent = PrepareFirmwareSendData();
-                if (i < 512)
+                if (i < MaxNumberOfbytes)
                 {
                     sent = WriteFirmwareData(ref b, index, ref i) && sent;
                     index += i;
@@ -441,8 +436,8 @@ namespace JalreRo
                 else
                 {
                     sent = WriteFirmwareData(ref b, index, ref MaxNumberOfbytes) && sent;
-                    i -= 512;
-                    index += 512;
+                    i -= MaxNumberOfbytes;
+                    index += MaxNumberOfbytes;
                 }
                 while (BulkTransferInProgress());
             }  
