@@ -199,7 +199,7 @@ namespace JalreRo
 		}
 		#endregion
 
-		#region Overrided Miserosoft basic property
+		#region Overrided Microsoft basic property
 
 		private int percentage = 0;
 
