@@ -25,8 +25,8 @@ namespace JalreRo
                 }
                 else
                 {
-                    UInt32 ConnectionHandle = Convert.ToUInt32(args[0]);
-                    app = new MainForm(ConnectionHandle);
+                    UInt32 deviceIndex = Convert.ToUInt32(args[0]);
+                    app = new MainForm(deviceIndex);
                 }
                 Application.Run(app);
             }
